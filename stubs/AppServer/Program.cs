@@ -6,13 +6,22 @@ using KNmDncusBD.ServiceReference;
 
 namespace AppServer
 {
-    static class Program
+    public static class Program
     {
-        static void Main(string[] args)
+        /// <summary>
+        /// Hosts the stand-in service at the address, with the binding ServiceWrapper uses.
+        /// </summary>
+        public static ServiceHost OpenHost(string address)
         {
             ServiceHost host = new ServiceHost(typeof(AppServerService));
-            host.AddServiceEndpoint(typeof(IAppServerWcf), new NetTcpBinding(SecurityMode.None), args[0]);
+            host.AddServiceEndpoint(typeof(IAppServerWcf), new NetTcpBinding(SecurityMode.None), address);
             host.Open();
+            return host;
+        }
+
+        static void Main(string[] args)
+        {
+            OpenHost(args[0]);
             Console.WriteLine("AppServer stand-in listening at " + args[0]);
             Thread.Sleep(Timeout.Infinite);
         }

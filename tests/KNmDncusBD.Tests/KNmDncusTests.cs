@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.ServiceModel;
 using AppServer;
 using KNmDncusBD;
-using KNmDncusBD.ServiceReference;
 using Xunit;
 
 namespace KNmDncusBD.Tests
@@ -23,20 +22,13 @@ namespace KNmDncusBD.Tests
             listener.Start();
             address = "net.tcp://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/AppServer";
             listener.Stop();
-            StartHost();
-        }
-
-        void StartHost()
-        {
-            host = new ServiceHost(typeof(AppServerService));
-            host.AddServiceEndpoint(typeof(IAppServerWcf), new NetTcpBinding(SecurityMode.None), address);
-            host.Open();
+            host = Program.OpenHost(address);
         }
 
         void RestartHost()
         {
             host.Abort();
-            StartHost();
+            host = Program.OpenHost(address);
         }
 
         int Login(string user, out object dataOut, out string error)

@@ -18,10 +18,11 @@ namespace KNmDncusBD
     {
         private IAppServerWcf com;
         /// <summary>
-        /// g_data_in holds the login arguments of the last ProgramLogin call, so a reconnect can
-        /// log in again without the caller's help.
+        /// g_data_in holds the login arguments of the last ProgramLogin call, and g_empresa those of
+        /// the last successful AsignaEmpresa call, so a reconnect can log in again and choose the
+        /// same company without the caller's help.
         /// </summary>
-        private object g_data_in, g_data_out;
+        private object g_data_in, g_data_out, g_empresa;
         //se agrego estas tres variables porque son necesarias para cuando el objeto se partio y haya timeout 
         private string g_Txterror;
         /// <summary>
@@ -49,10 +50,15 @@ namespace KNmDncusBD
             // ProgramLogin is called again with the login data kept from the last successful call.
             // A return of 1 is turned into a COMException carrying the server text. A
             // communication or timeout error during this login returns 0, so that failure does not
-            // stop the caller from retrying.
+            // stop the caller from retrying, unless a company is then chosen again and fails too.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
+            }
+            // The company chosen before the channel dropped is chosen again on the new session.
+            if (g_empresa != null)
+            {
+                AsignaEmpresa(g_empresa);
             }
         }
 
@@ -72,7 +78,7 @@ namespace KNmDncusBD
 
             // The contract requires a session, so a new channel means a new server session. Server
             // state from earlier calls, such as the company chosen with AsignaEmpresa, is not
-            // carried over by this line. Only InicializaServer repeats the login on it.
+            // carried over by this line. Only InicializaServer repeats the login and the company on it.
             com = new ServiceWrapper<IAppServerWcf>(valueA, valueB).Channel;
         }
         private void OnChannelFaulted(object sender, EventArgs e)
@@ -619,6 +625,7 @@ namespace KNmDncusBD
            {
                object[] l_DataIn = (object[])pDataIN;
                com.AsignaEmpresa(l_DataIn);
+               g_empresa = pDataIN;
            }
            catch (FaultException FaultEx)
            {

@@ -135,12 +135,13 @@ namespace KNmDncusBD.Tests
             int errors, count;
             object owner = null, parameters = DBNull.Value, dataOut;
             string error;
+            server.AsignaEmpresa(new object[] { "01" });
             server.AS_ApplyUpdates("Reconnect", new byte[] { 7 }, 0, out errors, ref owner);
 
             RestartHost();
             Assert.Equal(new byte[] { 7 }, server.AS_GetRecords("Reconnect", -1, out count, 0, "", ref parameters, ref owner));
             server.Generic(DBNull.Value, out dataOut);
-            Assert.Equal("ana", ((object[])dataOut)[0]);
+            Assert.Equal(new object[] { "ana", "01", "" }, dataOut);
 
             RestartHost();
             Assert.Equal(0, server.EjecutarSQL(new object[] { "SELECT 1 FROM DUAL" }, out dataOut, out error));

@@ -14,7 +14,7 @@ namespace KNmDncusBD
         /// <summary>
         /// Must be called first. It creates the channel that all other members use.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string broker, string server);
 
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 

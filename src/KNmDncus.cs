@@ -28,7 +28,7 @@ namespace KNmDncusBD
         /// <summary>
         /// Broker and server kept so that InicializaServer can rebuild the channel after it drops.
         /// </summary>
-        private string g_valueA, g_valueB;
+        private string g_broker, g_server;
         /// <summary>
         /// Fixed inactivity message sent to the client on timeouts in place of the WCF text.
         /// </summary>
@@ -46,7 +46,7 @@ namespace KNmDncusBD
         {
             // The broker and server arguments are reused from the last Set_Appserver call, so a
             // reconnect always goes to the same endpoint pair.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_broker, g_server);
             // ProgramLogin is called again with the login data kept from the last successful call.
             // A return of 1 is turned into a COMException carrying the server text. A
             // communication or timeout error during this login returns 0, so that failure does not
@@ -66,20 +66,20 @@ namespace KNmDncusBD
         /// <summary>
         /// Metodo inicilizador del objeto para que se comunique con el WCF 
         /// </summary>
-        /// <param name="valueA">El Broker para el balanceo del WCF</param>
-        /// <param name="valueB">El server donde se encuentra el WCF</param>
-        public void Set_Appserver(string valueA, string valueB)
+        /// <param name="broker">El Broker para el balanceo del WCF</param>
+        /// <param name="server">El server donde se encuentra el WCF</param>
+        public void Set_Appserver(string broker, string server)
         {
             //estas son globales para que se usen en el metodo InicializaServer
-            g_valueA = valueA;
+            g_broker = broker;
             // Both endpoint values must be stored before the channel is built, so a later
             // reconnect uses the same pair.
-            g_valueB = valueB;
+            g_server = server;
 
             // The contract requires a session, so a new channel means a new server session. Server
             // state from earlier calls, such as the company chosen with AsignaEmpresa, is not
             // carried over by this line. Only InicializaServer repeats the login and the company on it.
-            com = new ServiceWrapper<IAppServerWcf>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IAppServerWcf>(broker, server).Channel;
         }
         private void OnChannelFaulted(object sender, EventArgs e)
         {

@@ -142,11 +142,11 @@ namespace KNmDncusBD
                 }
                 return aux;
             }
-            catch (Exception TimeOutEx)
+            catch (Exception ex)
             {
                 // Errors not handled above keep their type name, prefixed to the message, so the
                 // COM client can tell where they came from.
-                throw new COMException(TimeOutEx.GetType().FullName + TimeOutEx.Message);
+                throw new COMException(ex.GetType().FullName + ex.Message);
             }        
         }
 
@@ -469,23 +469,23 @@ namespace KNmDncusBD
 
         public int Generic(object pDataIN, out object pDataOUT)
         {
-            object[] arrayD;
+            object[] l_DataIn;
             // A DBNull input is sent as a one-item array holding an empty string. Any other input
             // must already be an object[].
             if (pDataIN is DBNull)
             {
-                arrayD = new object[1];
-                arrayD[0] = "";
+                l_DataIn = new object[1];
+                l_DataIn[0] = "";
             }
             else
             {
-                arrayD = (object[])pDataIN;
+                l_DataIn = (object[])pDataIN;
             }
 
             try
             {
                 object[] l_DataOut;
-                int value = com.Generic(arrayD, out l_DataOut);
+                int value = com.Generic(l_DataIn, out l_DataOut);
                 pDataOUT = l_DataOut;
                 return value;
             }

@@ -436,9 +436,8 @@ namespace KNmDncusBD
                 // The input is stored before the call, even if login then fails, so
                 // InicializaServer replays the most recent attempt.
                 g_data_in = p_data_in;
-                object[] l_data_in = (object[])p_data_in;
                 object[] l_data_out;
-                int value = com.ProgramLogin(l_data_in, out l_data_out, out p_txtError);
+                int value = com.ProgramLogin((object[])p_data_in, out l_data_out, out p_txtError);
                 p_data_out = l_data_out;
                 return value;
             }
@@ -566,9 +565,8 @@ namespace KNmDncusBD
         
             try
             {
-                object[] l_ArrProg = (object[])pArrPrograma;
                 object[] l_DataOut;
-                com.BuscarPathProgramaArreglo(l_ArrProg, pStParams, pStTipUsua, pStCodUsua, out l_DataOut);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out l_DataOut);
                 pDataOUT = l_DataOut;               
             }
             catch (FaultException FaultEx)
@@ -595,9 +593,7 @@ namespace KNmDncusBD
             
             try
             {
-                object[] l_DataIn = (object[])pDataIN;
-                int value = com.GenerarRMT(l_DataIn);
-                return value;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException FaultEx)
             {
@@ -623,8 +619,7 @@ namespace KNmDncusBD
                      
              try
            {
-               object[] l_DataIn = (object[])pDataIN;
-               com.AsignaEmpresa(l_DataIn);
+               com.AsignaEmpresa((object[])pDataIN);
                g_empresa = pDataIN;
            }
            catch (FaultException FaultEx)
@@ -655,9 +650,8 @@ namespace KNmDncusBD
             
             try
             {
-                object[] l_DataIn = (object[])pDataIN;
                 object[] l_DataOut;
-                int value = com.EjecutarSQL(l_DataIn, out l_DataOut, out pStError);
+                int value = com.EjecutarSQL((object[])pDataIN, out l_DataOut, out pStError);
                 pDataOUT = l_DataOut;
                 return value;
             }
@@ -670,11 +664,8 @@ namespace KNmDncusBD
                 //probablemente no se tenga que inicializar la conexion bajo este codigo, pero se pondra dado
                 //que no se tienen errores de comunicacion reallizados por este tests.
                 InicializaServer();
-                // The input is cast again, because the l_DataIn from the try block is out of scope
-                // in this catch.
-                object[] l_DataIn = (object[])pDataIN;
                 object[] l_DataOut;
-                int value = com.EjecutarSQL(l_DataIn, out l_DataOut, out pStError);
+                int value = com.EjecutarSQL((object[])pDataIN, out l_DataOut, out pStError);
                 pDataOUT = l_DataOut;
                 return value;
             }
@@ -683,9 +674,8 @@ namespace KNmDncusBD
                 //probablemente no se tenga que inicializar la conexion bajo este codigo, pero se pondra dado
                 //que no se tienen errores de comunicacion reallizados por este tests.
                 InicializaServer();
-                object[] l_DataIn = (object[])pDataIN;
                 object[] l_DataOut;
-                int value = com.EjecutarSQL(l_DataIn, out l_DataOut, out pStError);
+                int value = com.EjecutarSQL((object[])pDataIN, out l_DataOut, out pStError);
                 pDataOUT = l_DataOut;
                 return value;
             }

@@ -118,7 +118,7 @@ namespace KNmDncusBD
             {
                 throw new COMException(FaultEx.Message);
             }
-            catch (CommunicationException CommunicationEx)
+            catch (CommunicationException)
             {
                 //probablemente no se tenga que inicializar la conexion bajo este codigo, pero se pondra dado
                 //que no se tienen errores de comunicacion reallizados por este tests.
@@ -130,7 +130,7 @@ namespace KNmDncusBD
                 }
                 return aux;
             }
-            catch (TimeoutException TimeoutEx)
+            catch (TimeoutException)
             {
                 //probablemente no se tenga que inicializar la conexion bajo este codigo, pero se pondra dado
                 //que no se tienen errores de comunicacion reallizados por este tests.
@@ -209,7 +209,7 @@ namespace KNmDncusBD
             {
                 throw new COMException(FaultEx.Message);
             }
-            catch (CommunicationException CommunicationEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 // The retry reuses l_Params as it was after the failed call, so its value depends
@@ -219,7 +219,7 @@ namespace KNmDncusBD
                 Params = "";
                 return Aux;
             }
-            catch (TimeoutException TimoutEx)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object Aux = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref l_Params, ref OwnerData);
@@ -265,7 +265,7 @@ namespace KNmDncusBD
             {
                 throw new COMException(FaultEx.Message);
             }
-            catch (CommunicationException CommunicationEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 // One retry after reconnecting. A second failure is not caught and reaches the
@@ -301,7 +301,7 @@ namespace KNmDncusBD
             {
                 throw new COMException(FaultEx.Message);
             }
-            catch (CommunicationException CommunicationEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetProviderNames();
@@ -333,7 +333,7 @@ namespace KNmDncusBD
             {
                 throw new COMException(FaultEx.Message);
             }
-            catch (CommunicationException CommunicationEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetParams(ProviderName, ref OwnerData);
@@ -370,7 +370,7 @@ namespace KNmDncusBD
             {
                 throw new COMException(FaultEx.Message);
             }
-            catch (CommunicationException CommunicationEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
@@ -659,7 +659,7 @@ namespace KNmDncusBD
             {
                 throw new COMException(FaultEx.Message);
             }
-            catch (CommunicationException CommunicationEx)
+            catch (CommunicationException)
             {
                 //probablemente no se tenga que inicializar la conexion bajo este codigo, pero se pondra dado
                 //que no se tienen errores de comunicacion reallizados por este tests.
@@ -669,7 +669,7 @@ namespace KNmDncusBD
                 pDataOUT = l_DataOut;
                 return value;
             }
-            catch (TimeoutException TimoutEx)
+            catch (TimeoutException)
             {
                 //probablemente no se tenga que inicializar la conexion bajo este codigo, pero se pondra dado
                 //que no se tienen errores de comunicacion reallizados por este tests.
